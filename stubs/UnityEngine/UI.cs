@@ -13,8 +13,10 @@ namespace UnityEngine.UI
 
     public class Image : Behaviour
     {
+        float fill = 1;
         public Sprite sprite;
-        public float fillAmount = 1;
+        /// <summary>Kept between 0 and 1.</summary>
+        public float fillAmount { get { return fill; } set { fill = Math.Clamp(value, 0f, 1f); } }
     }
 
     public class Button : Behaviour
