@@ -47,3 +47,41 @@ public abstract class GameTest
         return Find<Text>(name).text;
     }
 }
+
+/// <summary>A round with the crowd of opponents taken out of play, so each test sets up its own fight.</summary>
+public abstract class ArenaTest : GameTest
+{
+    protected PlayerController player;
+
+    /// <summary>Starts a round and, during the countdown, puts the player at (10, 0, 0) facing +z.</summary>
+    protected void StartRound(bool withCrowd = false)
+    {
+        Start();
+        Run("click PlayButton", "wait 2.9");
+        player = GameManager.Instance.playerController;
+        player.transform.position = new Vector3(10, 0, 0);
+        player.transform.rotation = Quaternion.identity;
+        foreach (PlayerStats p in GameManager.Instance.oppManager.players)
+        {
+            if (!withCrowd && !p.isLocalPlayer)
+            {
+                p.transform.position = new Vector3(-20, 0, -20);
+                p.gameObject.SetActive(false);
+            }
+        }
+        GameManager.Instance.coinsParent.gameObject.SetActive(withCrowd);
+        Run("wait 0.2");
+        Assert.True(GameManager.Instance.isRoundActive);
+    }
+
+    /// <summary>A new opponent standing that far ahead of the player, facing it.</summary>
+    protected OpponentController SpawnAhead(float distance)
+    {
+        OpponentManager manager = GameManager.Instance.oppManager;
+        manager.SpawnOpponent();
+        OpponentController opponent = manager.players[manager.players.Count - 1].GetComponent<OpponentController>();
+        opponent.transform.position = player.transform.position + player.transform.forward * distance;
+        opponent.transform.LookAt(player.transform.position);
+        return opponent;
+    }
+}
