@@ -84,4 +84,13 @@ public abstract class ArenaTest : GameTest
         opponent.transform.LookAt(player.transform.position);
         return opponent;
     }
+
+    /// <summary>Cuts down a new opponent ahead with the attack button, then takes it out of play.</summary>
+    protected void KillAhead()
+    {
+        OpponentController victim = SpawnAhead(2);
+        Run("click AttackButton", "wait 0.1");
+        Assert.True(victim.isDead);
+        victim.gameObject.SetActive(false);
+    }
 }

@@ -63,9 +63,7 @@ public class RoundTests : ArenaTest
         string[] texts = { "+100", "Double Kill\n+200", "Tripple Kill\n+300", "Mega Kill\n+400" };
         for (int kill = 0; kill < 4; kill++)
         {
-            OpponentController victim = SpawnAhead(2);
-            Run("click AttackButton", "wait 0.1");
-            Assert.True(victim.isDead);
+            KillAhead();
             Assert.Equal(texts[kill], TextOf("IncomeText"));
             Assert.False(Find<Button>("PowerAttackButton").interactable == (kill < 3));
             Run("wait 0.5");
