@@ -21,8 +21,9 @@ public abstract class GameTest
     /// <summary>Starts the program into the main menu; prefs set before it are what a phone kept.</summary>
     protected string Start()
     {
+        int from = output.GetStringBuilder().Length;
         Shell.Start();
-        return output.ToString();
+        return output.ToString().Substring(from);
     }
 
     /// <summary>Runs commands as typed at the start and returns what they printed.</summary>
@@ -70,6 +71,7 @@ public abstract class ArenaTest : GameTest
             }
         }
         GameManager.Instance.coinsParent.gameObject.SetActive(withCrowd);
+        player.playerStats.playerScore = 0;
         Run("wait 0.2");
         Assert.True(GameManager.Instance.isRoundActive);
     }
