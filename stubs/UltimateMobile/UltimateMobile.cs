@@ -56,9 +56,9 @@ public static class UM_AdManager
     }
 }
 
-public enum UM_ConnectionState { UNDEFINED, CONNECTING, CONNECTED, DISCONNECTED }
-public enum UM_TimeSpan { ALL_TIME, WEEK, TODAY }
-public enum UM_CollectionType { GLOBAL, FRIENDS }
+public enum UM_ConnectionState { DISCONNECTED, CONNECTED }
+public enum UM_TimeSpan { ALL_TIME }
+public enum UM_CollectionType { GLOBAL }
 
 public class UM_Score
 {

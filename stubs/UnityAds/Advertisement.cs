@@ -1,5 +1,5 @@
-// Stand-in for the Unity Ads service (UnityEngine.Advertisements): a plain stand-in. Showing an ad
-// prints that it was shown and reports that it finished.
+// Stand-in for the Unity Ads service (UnityEngine.Advertisements): a plain stand-in. Once
+// initialized, showing an ad prints that it was shown and reports that it finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,7 +13,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isInitialized { get; private set; }
+        static bool isInitialized;
 
         public static void Initialize(string gameId, bool testMode)
         {
@@ -22,8 +22,11 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            Console.WriteLine("Ad shown: " + placementId);
-            showOptions.resultCallback?.Invoke(ShowResult.Finished);
+            if (isInitialized)
+            {
+                Console.WriteLine("Ad shown: " + placementId);
+            }
+            showOptions.resultCallback?.Invoke(isInitialized ? ShowResult.Finished : ShowResult.Failed);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Vector2, Vector3, Quaternion, Mathf and Random.
 // Euler angles are in degrees and applied in the engine's order (z, then x, then y).
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -9,7 +10,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 operator *(Vector2 v, float f) { return new Vector2(v.x * f, v.y * f); }
-        public override string ToString() { return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ")"; }
     }
 
     public struct Vector3
@@ -34,7 +34,7 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-        public override string ToString() { return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ", " + z.ToString("0.0") + ")"; }
+        public override string ToString() { return "(" + x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + y.ToString("0.0", CultureInfo.InvariantCulture) + ", " + z.ToString("0.0", CultureInfo.InvariantCulture) + ")"; }
     }
 
     public struct Quaternion
@@ -105,8 +105,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random generator = new System.Random();
-        public static void InitState(int seed) { generator = new System.Random(seed); }
+        static readonly System.Random generator = new System.Random();
         /// <summary>Integer range: max is exclusive.</summary>
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
         /// <summary>Float range: both ends included.</summary>

@@ -43,7 +43,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
@@ -80,7 +79,7 @@ namespace UnityEngine
                 if (enter > 0 && enter <= exit && enter <= best)
                 {
                     best = enter;
-                    hitInfo = new RaycastHit { point = origin + d * enter, distance = enter, collider = c };
+                    hitInfo = new RaycastHit { point = origin + d * enter, collider = c };
                 }
             }
             return hitInfo.collider != null;
