@@ -29,16 +29,32 @@ public static class Shell
                 break;
             case "type":
                 InputField field = Find<InputField>(words[1]);
+                if (field == null)
+                {
+                    Console.WriteLine("No input field " + words[1]);
+                    break;
+                }
                 field.text = words.Length > 2 ? words[2] : "";
                 field.onEndEdit.Invoke(field.text);
                 break;
             case "drag":
-                float x = Number(words[1]), y = Number(words[2]), length = MathF.Sqrt(x * x + y * y);
-                Vector3 center = Joystick().transform.position;
-                Joystick().GetComponent<IDragHandler>().OnDrag(new PointerEventData { position = new Vector2(center.x + x / length * 10000, center.y + y / length * 10000) });
-                break;
             case "release":
-                Joystick().GetComponent<IPointerUpHandler>().OnPointerUp(new PointerEventData());
+                GameObject joystick = Joystick();
+                if (joystick == null)
+                {
+                    Console.WriteLine("No joystick");
+                }
+                else if (words[0] == "release")
+                {
+                    joystick.GetComponent<IPointerUpHandler>().OnPointerUp(new PointerEventData());
+                }
+                else
+                {
+                    // Pushed all the way toward (X, Y): far past the stick's rim.
+                    float x = Number(words[1]), y = Number(words[2]), length = MathF.Sqrt(x * x + y * y), scale = length == 0 ? 0 : 10000 / length;
+                    Vector3 center = joystick.transform.position;
+                    joystick.GetComponent<IDragHandler>().OnDrag(new PointerEventData { position = new Vector2(center.x + x * scale, center.y + y * scale) });
+                }
                 break;
             case "key":
                 Engine.Press(Enum.Parse<KeyCode>(words[1]));
