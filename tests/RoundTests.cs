@@ -74,7 +74,7 @@ public class RoundTests : ArenaTest
         Run("drag 1 0", "wait 0.5", "release");
         Assert.True(player.transform.position.x > 12);
 
-        Run("click PowerAttackButton", "wait 0.1");
+        Assert.Contains("Sound: PowerAttack", Run("click PowerAttackButton", "wait 0.1"));
         Assert.NotNull(GameObject.Find("Tornado"));
         Assert.False(Find<Button>("PowerAttackButton").interactable);
         OpponentController attacker = SpawnAhead(3.2f);
@@ -83,10 +83,13 @@ public class RoundTests : ArenaTest
         Run("wait 0.02");
         Assert.True(attacker.isDead);
         Assert.False(player.isDead);
+        Assert.Equal("+100", TextOf("IncomeText"));
+        Assert.Equal(5, player.playerStats.kills);
         Assert.InRange(Find<Image>("PowerAttackButton").fillAmount, 0.01f, 0.99f);
         Run("wait 7");
         Assert.Null(GameObject.Find("Tornado"));
         Assert.Equal(0, Find<Image>("PowerAttackButton").fillAmount);
+        Assert.False(SoundManager.Instance.powerAttack.isPlaying);
     }
 
     [Fact]

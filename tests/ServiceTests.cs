@@ -31,10 +31,11 @@ public class ServiceTests : ArenaTest
         Assert.Equal("SoundOff", Find<Image>("MuteButton").sprite.name);
         StartRound();
         string said = Run("click TeleportButton", "wait 0.5", "click AttackButton", "wait 0.6");
-        SpawnAhead(2);
+        OpponentController attacker = SpawnAhead(2);
         said += Run("wait 1");
         Assert.True(player.isDead);
         Assert.DoesNotContain("Sound:", said);
+        attacker.gameObject.SetActive(false);
 
         Assert.Contains("Sound: BgMusic", Run("click PauseButton", "click MuteButton"));
         Assert.Equal("SoundOn", Find<Image>("MuteButton").sprite.name);
@@ -55,21 +56,6 @@ public class ServiceTests : ArenaTest
         Assert.Contains("Sound: MaleAttack", Run("click AttackButton", "wait 0.6"));
         SpawnAhead(2);
         Assert.Contains("Sound: MaleDeath1", Run("wait 1"));
-    }
-
-    [Fact]
-    public void PowerAttackSoundStopsAtItsEnd()
-    {
-        StartRound();
-        for (int kill = 0; kill < 4; kill++)
-        {
-            KillAhead();
-            Run("wait 0.6");
-        }
-        Assert.Contains("Sound: PowerAttack", Run("click PowerAttackButton", "wait 0.1"));
-        Assert.True(SoundManager.Instance.powerAttack.isPlaying);
-        Run("wait 7");
-        Assert.False(SoundManager.Instance.powerAttack.isPlaying);
     }
 
     [Fact]
