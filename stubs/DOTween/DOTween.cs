@@ -38,7 +38,7 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         /// <summary>Stops a tween where it is; null is ignored.</summary>
-        public static void Kill(Tween t, bool complete = false)
+        public static void Kill(Tween t)
         {
             if (t != null)
             {
