@@ -122,6 +122,7 @@ public class RoundRulesTests : ArenaTest
         GameManager.Instance.oppManager.SortOpponents();
         string said = Run("wait 6.55");
         Assert.False(GameManager.Instance.isRoundActive);
+        Assert.All(GameManager.Instance.oppManager.players, p => Assert.False(p.GetComponent<Animator>().GetBool("isRunning")));
         Assert.Contains("Sound: RoundComplete", said);
         Assert.Equal(stats.kills.ToString(), TextOf("Kills"));
         Assert.Equal("1", TextOf("Order"));
