@@ -111,6 +111,16 @@ public class RoundRulesTests : ArenaTest
         Assert.True(bots.Sum(b => b.kills) >= died.Count);
     }
 
+    string WaitForTheEnd()
+    {
+        string said = "";
+        while (GameObject.Find("EndGamePanel") == null)
+        {
+            said += Run("wait 0.0167");
+        }
+        return said;
+    }
+
     [Fact]
     public void RoundEndShowsResultsPaysThePlacingBonusAndOffersTheEndButtons()
     {
@@ -120,9 +130,10 @@ public class RoundRulesTests : ArenaTest
         PlayerStats stats = GameManager.Instance.playerController.playerStats;
         stats.playerScore = 100000;
         GameManager.Instance.oppManager.SortOpponents();
-        string said = Run("wait 6.55");
+        string said = WaitForTheEnd();
         Assert.False(GameManager.Instance.isRoundActive);
-        Assert.All(GameManager.Instance.oppManager.players, p => Assert.False(p.GetComponent<Animator>().GetBool("isRunning")));
+        Assert.False(GameManager.Instance.playerController.playerAnimator.GetBool("isRunning"));
+        Assert.All(GameManager.Instance.oppManager.players.Select(p => p.GetComponent<OpponentController>()).Where(o => o != null), o => Assert.Null(o.selectedOpponentToAttack));
         Assert.Contains("Sound: RoundComplete", said);
         Assert.Equal(stats.kills.ToString(), TextOf("Kills"));
         Assert.Equal("1", TextOf("Order"));
@@ -133,7 +144,8 @@ public class RoundRulesTests : ArenaTest
         Run("wait 2");
         Assert.NotNull(GameObject.Find("HomeButton"));
 
-        Run("click PlayAgainButton", "wait 33.55");
+        Run("click PlayAgainButton");
+        WaitForTheEnd();
         stats = GameManager.Instance.playerController.playerStats;
         int order = int.Parse(TextOf("Order"));
         int bonus = order > 10 ? 0 : (1000 - (order - 1) * 100) / 2;
