@@ -80,7 +80,8 @@ public static class Shell
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
-    static T Find<T>(string name)
+    /// <summary>The component T of the active GameObject named so, or null.</summary>
+    public static T Find<T>(string name)
     {
         GameObject go = GameObject.Find(name);
         return go == null ? default(T) : go.GetComponent<T>();

@@ -39,8 +39,7 @@ public abstract class GameTest
 
     protected static T Find<T>(string name)
     {
-        GameObject go = GameObject.Find(name);
-        return go == null ? default(T) : go.GetComponent<T>();
+        return Shell.Find<T>(name);
     }
 
     protected static string TextOf(string name)

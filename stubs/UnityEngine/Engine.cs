@@ -95,7 +95,13 @@ namespace UnityEngine
                 go.isLive = true;
                 live.Add(go);
             }
-            foreach (GameObject go in all)
+            Refresh(all);
+        }
+
+        /// <summary>Lets each script of these objects catch up with whether it should run.</summary>
+        internal static void Refresh(List<GameObject> objects)
+        {
+            foreach (GameObject go in objects)
             {
                 foreach (Component c in go.components.ToArray())
                 {
