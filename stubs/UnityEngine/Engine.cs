@@ -13,7 +13,8 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        /// <summary>A frame's game time: one over Application.targetFrameRate, or 1/60 s while that is unset.</summary>
+        public static float FrameTime { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60); } }
         /// <summary>Builds each scene by name: the objects it creates, but prefabs, make up the scene.</summary>
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static bool quitRequested;
@@ -130,7 +131,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            time = frame * (double)FrameTime;
+            time += FrameTime;
             foreach (MonoBehaviour mb in Running())
             {
                 if (mb.running && !mb.started)
