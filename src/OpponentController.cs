@@ -111,7 +111,7 @@ public class OpponentController : MonoBehaviour
                         }
                     }
                     // If the opponent is too far, move towards and high chance to teleport closer
-                    else if(Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) > 5)
+                    else if(Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) > 5 && Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) <= 10)
                     {
                         MoveToOpponent();
 
@@ -289,8 +289,12 @@ public class OpponentController : MonoBehaviour
 
         yield return new WaitForSeconds(powerAttackDuration);
 
+        // A death during the power attack ended it already, and the rebirth puts the player back
+        if (playerStats.isPlayerOnPowerAttack)
+        {
+            GameManager.Instance.oppManager.activePlayers.Add(playerStats);
+        }
         playerStats.isPlayerOnPowerAttack = false;
-        GameManager.Instance.oppManager.activePlayers.Add(playerStats);
         powerAttackEffect.SetActive(false);
     }
 
@@ -360,7 +364,8 @@ public class OpponentController : MonoBehaviour
         {
             swordCollider.enabled = false;
             oppAnimator.SetBool("isRunning", true);
-            transform.position += new Vector3(movePos.x / 8, 0, movePos.z / 8);
+            // An eighth of a unit a frame at the game's 60 frames a second, whatever the frame rate
+            transform.position += new Vector3(movePos.x / 8, 0, movePos.z / 8) * 60 * Time.deltaTime;
 
             transform.LookAt(transform.position + new Vector3(movePos.x, 0, movePos.z));
         }

@@ -223,8 +223,12 @@ public class PlayerController : MonoBehaviour
         yield return new WaitForSeconds(powerAttackDuration);
 
         SoundManager.Instance.StopSound(Sound.PowerAttack);
+        // A death during the power attack ended it already, and the rebirth puts the player back
+        if (playerStats.isPlayerOnPowerAttack)
+        {
+            GameManager.Instance.oppManager.activePlayers.Add(playerStats);
+        }
         playerStats.isPlayerOnPowerAttack = false;
-        GameManager.Instance.oppManager.activePlayers.Add(playerStats);
         powerAttackEffect.SetActive(false);
     }
 
@@ -291,7 +295,8 @@ public class PlayerController : MonoBehaviour
 
     private void MovePlayer()
     {
-        transform.position += new Vector3(horizontalInput / 8, 0, verticalInput / 8);
+        // An eighth of a unit a frame at the game's 60 frames a second, whatever the frame rate
+        transform.position += new Vector3(horizontalInput / 8, 0, verticalInput / 8) * 60 * Time.deltaTime;
     }
 
     private void RotatePlayer()

@@ -111,6 +111,30 @@ public class RoundRulesTests : ArenaTest
         Assert.True(bots.Sum(b => b.kills) >= died.Count);
     }
 
+    [Fact]
+    public void AnOpponentChasesAtOnePaceAtAnyFrameRateAndDropsATargetThatGetsFarAway()
+    {
+        StartRound();
+        Application.targetFrameRate = 30;
+        OpponentController rival = SpawnAhead(4.8f);
+        while (rival.selectedOpponentToAttack == null)
+        {
+            Run("wait 0.03");
+        }
+        Vector3 from = rival.transform.position;
+        Run("wait 0.1");
+        Assert.Equal(0.75f, Vector3.Distance(from, rival.transform.position), 2);
+
+        Application.targetFrameRate = 60;
+        player.transform.position = new Vector3(20, 0, 0);
+        rival.transform.position = new Vector3(-20, 0, 0);
+        for (int frame = 0; frame < 120 && rival.selectedOpponentToAttack != null; frame++)
+        {
+            Run("wait 0.0167");
+        }
+        Assert.Null(rival.selectedOpponentToAttack);
+    }
+
     string WaitForTheEnd()
     {
         string said = "";

@@ -54,6 +54,9 @@ public class RoundTests : ArenaTest
         Run("release", "drag 0 1", "wait 0.5", "release", "wait 0.5");
         Assert.Equal(0, player.transform.eulerAngles.y, 1);
         Assert.InRange(player.transform.position.z, 3.7f, 3.8f);
+        Application.targetFrameRate = 30;
+        Run("drag 0 -1", "wait 1", "release");
+        Assert.InRange(player.transform.position.z, -3.8f, -3.7f);
     }
 
     [Fact]
@@ -90,6 +93,31 @@ public class RoundTests : ArenaTest
         Assert.Null(GameObject.Find("Tornado"));
         Assert.Equal(0, Find<Image>("PowerAttackButton").fillAmount);
         Assert.False(SoundManager.Instance.powerAttack.isPlaying);
+    }
+
+    static int ActiveEntries(PlayerStats stats)
+    {
+        return GameManager.Instance.oppManager.activePlayers.Count(p => p == stats);
+    }
+
+    [Fact]
+    public void ATornadoCutsPowerAttacksShortAndEachFighterComesBackIntoPlayOnce()
+    {
+        StartRound();
+        OpponentController rival = SpawnAhead(4);
+        player.PowerAttack();
+        rival.PowerAttack();
+        Run("wait 0.1");
+        Assert.True(player.isDead && rival.isDead);
+        rival.gameObject.SetActive(false);
+        Run("wait 7.5");
+        Assert.Equal(1, ActiveEntries(player.playerStats));
+
+        rival = SpawnAhead(4);
+        player.PowerAttack();
+        rival.PowerAttack();
+        Run("wait 7.5");
+        Assert.Equal(1, ActiveEntries(rival.playerStats));
     }
 
     [Fact]
