@@ -101,6 +101,15 @@ public class LeaderBoardManager : MonoBehaviour
 #endif
 	}
 	
+	void OnDestroy ()
+	{
+#if UNITY_IOS || UNITY_ANDROID
+		UM_GameServiceManager.ActionScoreSubmitted -= HandleActionScoreSubmitted;
+		UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+		UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
+#endif
+	}
+	
 	//--------------------------------------
 	//  GSM EVENTS
 	//--------------------------------------

@@ -80,11 +80,12 @@ public class OpponentManager : MonoBehaviour
     public GameObject GetOppToAttack(GameObject opp)
     {
         GameObject oppToAttack;
-        // Nine times in ten any entry of players is picked; otherwise the human player.
+        // Nine times in ten another player still in play is picked, or null if there is none; otherwise the human player.
         int choice = Random.Range(0, 10);
         if (choice < 9)
         {
-            oppToAttack = players[Random.Range(0, players.Count)].gameObject;
+            List<PlayerStats> others = activePlayers.FindAll(p => p.gameObject != opp);
+            oppToAttack = others.Count > 0 ? others[Random.Range(0, others.Count)].gameObject : null;
         }
         else
         {

@@ -74,6 +74,7 @@ public class PlayerSoundManager : MonoBehaviour
         {
             currentPlayer = GetComponent<PlayerController>().currentPlayer;
         }
+        isSexFound = false;
 
         for (int i = 0; i < femalePlayers.Length; i++)
         {
