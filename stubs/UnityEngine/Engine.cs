@@ -238,7 +238,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys a hierarchy now: its scripts are disabled first, then all of it is gone.</summary>
+        /// <summary>Destroys a hierarchy now: its scripts are disabled, those that woke get OnDestroy, then all of it is gone.</summary>
         static void Kill(GameObject root)
         {
             if (root.destroyed)
@@ -246,15 +246,15 @@ namespace UnityEngine
                 return;
             }
             List<GameObject> tree = root.transform.Tree();
+            tree.ForEach(go => go.isLive = false);
+            Refresh(tree);
             foreach (GameObject go in tree)
             {
                 foreach (Component c in go.components.ToArray())
                 {
-                    if (c is MonoBehaviour mb && mb.running)
+                    if (c is MonoBehaviour mb && mb.awoken)
                     {
-                        mb.running = false;
-                        StopCoroutines(mb);
-                        mb.Call("OnDisable");
+                        mb.Call("OnDestroy");
                     }
                 }
             }
