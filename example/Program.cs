@@ -1,5 +1,6 @@
 // The start: does the engine's part for the game. It builds the MainMenu scene, runs the game at
-// 1/60 s a frame and passes the commands typed on standard input, one a line, to the game.
+// the frame rate it sets (Engine.FrameTime) and passes the commands typed on standard input, one a
+// line, to the game.
 using System;
 using System.Globalization;
 using System.Text;
