@@ -61,7 +61,7 @@ public class OpponentController : MonoBehaviour
         playerSoundManager = GetComponent<PlayerSoundManager>();
         nameText.gameObject.SetActive(true);
         oppCount = charactersParent.childCount;
-        currentPlayer = UnityEngine.Random.Range(0, oppCount);
+        currentPlayer = Random.Range(0, oppCount);
         StartCoroutine(ActivateCharacter(currentPlayer));
         StartCoroutine(CheckRage());
 
@@ -115,7 +115,7 @@ public class OpponentController : MonoBehaviour
                     {
                         MoveToOpponent();
 
-                        if (UnityEngine.Random.Range(0f, 5f) < 4.8f && canTeleport)
+                        if (Random.Range(0f, 5f) < 4.8f && canTeleport)
                         {
                             Teleport();
                         }
@@ -123,7 +123,7 @@ public class OpponentController : MonoBehaviour
                     // If the opponent is too far, move towards or small chance to abandon
                     else if (Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) > 10)
                     {
-                        if(UnityEngine.Random.Range(0f, 5f) < 4.5f)
+                        if(Random.Range(0f, 5f) < 4.5f)
                         {
                             MoveToOpponent();
                         }
@@ -157,9 +157,9 @@ public class OpponentController : MonoBehaviour
 
     public void AdjustBotDifficulty()
     {
-        responseDist = UnityEngine.Random.Range(2.85f, 3.2f);
-        responseTime = UnityEngine.Random.Range(0.01f, 0.10f);
-        opponentRadar = UnityEngine.Random.Range(0.2f, 0.35f);
+        responseDist = Random.Range(2.85f, 3.2f);
+        responseTime = Random.Range(0.01f, 0.10f);
+        opponentRadar = Random.Range(0.2f, 0.35f);
     }
     // Check for triggers with other game objects
     private void OnTriggerEnter(Collider other)
@@ -203,7 +203,7 @@ public class OpponentController : MonoBehaviour
 
         // Set values to default
         ResetValues();
-        DG.Tweening.TweenExtensions.Kill(moveTween);
+        moveTween.Kill();
         oppAnimator.SetBool("isRunning", false);
 
         // Stop death coroutine if it's not null
@@ -232,7 +232,7 @@ public class OpponentController : MonoBehaviour
         ResetValues();
 
         // Destroy move tween
-        DG.Tweening.TweenExtensions.Kill(moveTween);
+        moveTween.Kill();
 
         // Move towards to a target point
         MoveToTarget();
@@ -246,7 +246,7 @@ public class OpponentController : MonoBehaviour
         Instantiate(rebornEffect, transform.position + new Vector3(0, 2, 0), Quaternion.identity);
 
         // Activate sword collider, player mesh and it's collider
-        DG.Tweening.TweenExtensions.Kill(moveTween);
+        moveTween.Kill();
         ActivatePlayerCollider(true);
         isDead = false;
         playerStats.isPlayerActive = true;
@@ -309,7 +309,7 @@ public class OpponentController : MonoBehaviour
 
         if (!oppAnimator.GetCurrentAnimatorStateInfo(0).IsName("Attack"))
         {
-            yield return new WaitForSeconds(UnityEngine.Random.Range(0.01f, 0.075f));
+            yield return new WaitForSeconds(Random.Range(0.01f, 0.075f));
 
             if (!isDead)
             {
@@ -416,7 +416,7 @@ public class OpponentController : MonoBehaviour
             if (selectedOpponentToAttack)
             {
                 isOppFoundtoAttack = true;
-                DG.Tweening.TweenExtensions.Kill(moveTween);
+                moveTween.Kill();
                 isCheckingForOpponent = false;
             }
             else

@@ -38,7 +38,7 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         /// <summary>Stops a tween where it is; null is ignored.</summary>
-        public static void Kill(Tween t)
+        public static void Kill(this Tween t)
         {
             if (t != null)
             {
