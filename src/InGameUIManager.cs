@@ -29,7 +29,7 @@ public class InGameUIManager : MonoBehaviour
     public bool isTeleportUSed;
     public float roundTimer;
     private bool isPausePanel, isPowerAttackReady;
-    float teleportCoolDown = 1, teleportTimer = 1;
+    float teleportTimer = 1, teleportCoolDown = 1;
 
     // Start is called before the first frame update
     void Start()
@@ -45,22 +45,22 @@ public class InGameUIManager : MonoBehaviour
         incomeText = incomeTextGO.GetComponent<Text>();
         // Both start at 1, so the first Update pushes the elapsed time past the limit and teleport
         // is usable from the start.
-        teleportTimer = teleportCoolDown;
+        teleportCoolDown = teleportTimer;
     }
 
     // Update is called once per frame
     void Update()
     {
-        // teleportCoolDown holds the seconds since the last teleport. Until it passes
-        // teleportTimer the icon fills with that value, so half a second in shows half a bar.
-        if(teleportCoolDown <= teleportTimer)
+        // teleportTimer holds the seconds since the last teleport. Until it passes
+        // teleportCoolDown the icon fills with that value, so half a second in shows half a bar.
+        if(teleportTimer <= teleportCoolDown)
         {
-            teleportCoolDown += Time.deltaTime;
-            teleportImage.fillAmount = teleportCoolDown;
+            teleportTimer += Time.deltaTime;
+            teleportImage.fillAmount = teleportTimer;
         }
         else
         {
-            // Re-enabled only once the elapsed time has gone past teleportTimer.
+            // Re-enabled only once the elapsed time has gone past teleportCoolDown.
             teleportButton.interactable = true;
         }
     }
@@ -136,8 +136,8 @@ public class InGameUIManager : MonoBehaviour
         if (!GameManager.Instance.playerController.isDead && GameManager.Instance.isRoundActive)
         {
             teleportButton.interactable = false;
-            // Restarts the cooldown from zero; Update re-enables the button when it is done.
-            teleportCoolDown = 0;
+            // Restarts the timer from zero; Update re-enables the button when it is done.
+            teleportTimer = 0;
             playerController.Teleport();
         }
     }
@@ -315,21 +315,21 @@ public class InGameUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Formats seconds as m:ss; 125 gives "2:05" and 7 gives "0:07". department is the minutes.
+    /// Formats seconds as m:ss; 125 gives "2:05" and 7 gives "0:07".
     /// </summary>
     string TimeIndentation(int time)
     {
         if(time >= 60)
         {
             int remainder = time % 60;
-            int department = (int)(time / 60);
+            int minutes = time / 60;
 
             if(remainder < 10)
             {
-                return department.ToString() + ":0" + remainder.ToString();
+                return minutes.ToString() + ":0" + remainder.ToString();
             }
 
-            return department.ToString() + ":" + remainder.ToString();
+            return minutes.ToString() + ":" + remainder.ToString();
         }
         
         if(time < 10)

@@ -106,13 +106,13 @@ public class MainMenuManager : MonoBehaviour {
     private string TimeIndentation(int time) {
         if (time >= 60) {
             int remainder = time % 60;
-            int reduced = (int)(time / 60f);
+            int minutes = (int)(time / 60f);
             if (remainder < 10) {
-                return reduced.ToString() + ":0" + remainder.ToString();
+                return minutes.ToString() + ":0" + remainder.ToString();
             }
             else {
 
-                return reduced.ToString() + ":" + remainder.ToString();
+                return minutes.ToString() + ":" + remainder.ToString();
             }
         }
         else {
