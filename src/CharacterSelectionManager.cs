@@ -27,7 +27,7 @@ public class CharacterSelectionManager : MonoBehaviour {
         mainCam = Camera.main.gameObject;
         characterCount = players.GetComponent<CurrentPlayer>().charactersParent.childCount;
         CreateCharacters();
-        InitButtonsButtons();
+        InitButtons();
         mainCam.transform.position = new Vector3(camStartingX + currentCharacter * characterSpacing, camStartingY, camStartingZ);
     }
 
@@ -83,7 +83,7 @@ public class CharacterSelectionManager : MonoBehaviour {
         }
     }
 
-    private void InitButtonsButtons() {
+    private void InitButtons() {
         if (currentCharacter <= 0) {
             prevButton.SetActive(false);
         }

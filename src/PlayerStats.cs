@@ -111,7 +111,7 @@ public class PlayerStats : MonoBehaviour
                     rage++;
                 }
 
-                GameManager.Instance.inGameUIManager.UpdateFillBar((float)rage / rageTreshold);
+                GameManager.Instance.inGameUIManager.UpdateFillBar(rage / rageTreshold);
             }
             else
             {
@@ -124,7 +124,7 @@ public class PlayerStats : MonoBehaviour
                     rage++;
                 }
 
-                if ((float)rage / rageTreshold >= 1)
+                if (rage / rageTreshold >= 1)
                 {
                     isRageReady = true;
                 }
